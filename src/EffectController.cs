@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EffectController : MonoBehaviour {
+
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

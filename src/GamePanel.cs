@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class GamePanel : MonoBehaviour {
+}
