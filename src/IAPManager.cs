@@ -26,6 +26,8 @@ public class IAPManager
         if (init) return;
         string key = "YOUR_GOOGLE_PLAY_LICENSE_KEY";
 
+        GoogleIAB.billingSupportedEvent += () => MainGUI.instance.BillingSupportedEvent();
+        GoogleIAB.purchaseSucceededEvent += sku => Game.instance.PurchaseSuccessful();
         GoogleIAB.init(key);
 
         init = true;

@@ -64,6 +64,10 @@ public class RP3D  {
     /// runs.
     /// </summary>
     private static int carIndex = 1;
+    /// <summary>
+    /// The screen width, which DorvotroGUI's logo button aligns to.
+    /// </summary>
+    public static int lcdWidth { get { return Screen.width; } }
     public static int GetCarIndex()
     {
         // GetInt returns 0 when the key is missing, so the clamp makes car 1 the default.

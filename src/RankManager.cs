@@ -127,7 +127,7 @@ public class RankManager {
 
 	public IEnumerator LapTimeWithNick (string nick, int theme, int stage, int medals, int lapTime, delegateResultCreateID function) {
 		Debug.Log ("LapTimeWithNick : " + nick);
-		string url = functionURL + "LapTimeWithNick.aspx?nick=" + nick + "&theme=" + theme + "&state=" + stage + "&medals=" + medals + "&lapTime=" + lapTime;
+		string url = functionURL + "LapTimeWithNick.aspx?nick=" + nick + "&theme=" + theme + "&stage=" + stage + "&medals=" + medals + "&lapTime=" + lapTime;
 		WWW www = new WWW (url);
 		
 		yield return www;
