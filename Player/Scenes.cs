@@ -178,7 +178,7 @@ public static class Scenes
 		{
 			GameObject zone = Obj("ParkingZone" + (i + 1));
 			zone.transform.position = new Vector3(0, 0, 20 * (i + 1));
-			Box(zone, new Vector3(4, 2, 6)).isTrigger = true;
+			Box(zone, new Vector3(4, 2, 4.5f)).isTrigger = true;
 			parking.parkingZone[i] = zone.AddComponent<ParkingZoneTrigger>();
 		}
 		GameObject obstacle = Obj("Obstacle");

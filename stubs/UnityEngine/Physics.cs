@@ -102,12 +102,23 @@ namespace UnityEngine
 				if (body.velocity.sqrMagnitude == 0) continue;
 				Transform root = body.transform;
 				Vector3 velocity = body.velocity, before = root.position;
-				root.position = before + velocity * dt;
 				List<Collider> own = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body).ToList();
-				List<(Collider, Collider)> hits = (from a in own from b in colliders
-					where !b.isTrigger && b.transform.root != a.transform.root && Overlap(a, b) select (a, b)).ToList();
+				System.Func<float, List<(Collider, Collider)>> hitsAt = f =>
+				{
+					root.position = before + velocity * dt * f;
+					return (from a in own from b in colliders
+						where !b.isTrigger && b.transform.root != a.transform.root && Overlap(a, b) select (a, b)).ToList();
+				};
+				List<(Collider, Collider)> hits = hitsAt(1);
 				if (hits.Count == 0) continue;
-				root.position = before;
+				// Stops it where it touches, so that pushing on stays one contact.
+				float free = 0, blocked = 1;
+				for (int i = 0; i < 10; i++)
+				{
+					float f = (free + blocked) / 2;
+					if (hitsAt(f).Count == 0) free = f; else blocked = f;
+				}
+				hitsAt(free);
 				body.velocity = Vector3.zero;
 				foreach ((Collider a, Collider b) in hits)
 				{
