@@ -75,7 +75,7 @@ public class LogInPage : MonoBehaviour {
             PlayerPrefs.SetString("PW", DFSecurity.MD5Hash(passward));
             MainGUI.instance.ChangeState(MainGUI.GUIState.Main);
 
-            StartCoroutine(RankManager.Instance.GetTotalDataWithNick(lbEdit[0].text, ResultGetTotalData));
+            Game.instance.StartCoroutine(RankManager.Instance.GetTotalDataWithNick(lbEdit[0].text, ResultGetTotalData));
         }
     }
 

@@ -187,6 +187,11 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
+			if (!gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+				return null;
+			}
 			Coroutine c = new Coroutine { owner = this, routine = routine };
 			Engine.Advance(c);
 			if (!c.done) Engine.coroutines.Add(c);
