@@ -16,12 +16,14 @@ public sealed class Session : IDisposable
 	public readonly WebServer server;
 	public readonly string data;
 	public Host host;
+	readonly string www;
 	readonly StringWriter log = new StringWriter();
 
-	public Session(bool start = true, string www = null, string data = null)
+	public Session(bool start = true, string www = null)
 	{
-		this.data = data ?? Path.Combine(Path.GetTempPath(), "parking-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", this.data);
+		this.www = www;
+		data = Path.Combine(Path.GetTempPath(), "parking-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", data);
 		server = new WebServer(WebServer.FreePort(), www);
 		server.Start();
 		Environment.SetEnvironmentVariable("WWW_HOST", "http://127.0.0.1:" + server.Port);
@@ -70,6 +72,11 @@ public sealed class Session : IDisposable
 		server.Stop();
 		Engine.Reset();
 		Engine.log = Console.Error;
-		try { Directory.Delete(data, true); } catch (IOException) { }
+		try
+		{
+			Directory.Delete(data, true);
+			if (www != null) Directory.Delete(www, true);
+		}
+		catch (IOException) { }
 	}
 }
