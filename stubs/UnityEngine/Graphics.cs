@@ -12,7 +12,7 @@ namespace UnityEngine
 		public virtual int height { get; protected set; }
 	}
 
-	public enum TextureFormat { RGB24, ARGB32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Texture
 	{

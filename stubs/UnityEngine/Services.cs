@@ -42,7 +42,7 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 	}
 
-	public enum SystemLanguage { English, Chinese, Korean }
+	public enum SystemLanguage { English, Chinese }
 
 	public static class Application
 	{
