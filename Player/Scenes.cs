@@ -88,6 +88,7 @@ public static class Scenes
 		cam.AddComponent<Updater>();
 		cam.AddComponent<FileManager>();
 		cam.AddComponent<NGAdmob>();
+		cam.AddComponent<Demo>();
 
 		GameObject root = Obj("MainGUI");
 		MainGUI gui = root.AddComponent<MainGUI>();
@@ -157,13 +158,15 @@ public static class Scenes
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 10, -15);
 		cam.AddComponent<Camera>().enabled = false;
+		// Before Game, so that their Start runs first: Game's Start reads the step count and sets
+		// the camera distance.
+		ParkingTrigger parking = cam.AddComponent<ParkingTrigger>();
+		cam.AddComponent<SmoothFollow>();
 		Game game = AddGame(cam);
 		game.goldTime = 10;
 		game.silverTime = 20;
 		cam.AddComponent<Config>();
 		cam.AddComponent<NGAdmob>();
-		ParkingTrigger parking = cam.AddComponent<ParkingTrigger>();
-		cam.AddComponent<SmoothFollow>();
 
 		GameObject intro = Obj("Intro Camera");
 		intro.transform.position = new Vector3(30, 20, 0);
@@ -181,6 +184,10 @@ public static class Scenes
 			Box(zone, new Vector3(4, 2, 4.5f)).isTrigger = true;
 			parking.parkingZone[i] = zone.AddComponent<ParkingZoneTrigger>();
 		}
+		GameObject ground = Obj("Ground");
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+		Box(ground, new Vector3(200, 1, 200));
+		ground.AddComponent<GroundCollisionController>();
 		GameObject obstacle = Obj("Obstacle");
 		obstacle.transform.position = new Vector3(0, 0, 60);
 		Box(obstacle, new Vector3(10, 2, 2));
@@ -201,6 +208,11 @@ public static class Scenes
 		car.AddComponent<Rigidbody>();
 		car.AddComponent<CrashController>();
 		Box(car, new Vector3(2, 1.2f, 4), new Vector3(0, 0.9f, 0));
+		// On the roof: it touches the ground only when the car turns over.
+		GameObject roof = Obj("Box", car);
+		roof.transform.localPosition = new Vector3(0, 1.6f, 0);
+		Box(roof, new Vector3(1.6f, 0.2f, 3)).isTrigger = true;
+		roof.AddComponent<BoxCollisionController>();
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject wheel = Obj("Wheel" + (i + 1), car);

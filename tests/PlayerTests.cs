@@ -161,7 +161,8 @@ public class PlayerTests
 	{
 		using (Session s = new Session())
 		{
-			Play(s);
+			Play(s, "ClickedEasy");
+			Assert.InRange(Vector3.Distance(Camera.main.transform.position, Car().position), 11.9f, 12.1f);
 			s.Run("press Acc", "wait 1");
 			Assert.True(Car().position.z > 3);
 			s.Run("release Acc", "press Brake", "wait 0.6", "release Brake");
@@ -178,7 +179,7 @@ public class PlayerTests
 			Assert.True(Mathf.Abs(follow.rotationY) < 0.1f);
 			s.Run("send Play ToggleZoom", "wait 3");
 			Assert.Contains("GameGUI/Play/Zoom sprite:zoomin", s.Show());
-			Assert.True(Vector3.Distance(Camera.main.transform.position, Car().position) > 20);
+			Assert.InRange(Vector3.Distance(Camera.main.transform.position, Car().position), 19.1f, 19.3f);
 
 			s.Run("send Play Pause");
 			string time = GameObject.Find("GameGUI/Play/Time").GetComponent<UILabel>().text;
@@ -197,6 +198,7 @@ public class PlayerTests
 		using (Session s = new Session())
 		{
 			Play(s);
+			Assert.Contains("GameGUI/Play/Step \"Step 0/2\"", s.Show());
 			s.Run(Park);
 			Assert.Contains("GameGUI/Play/Step \"Step 1/2\"", s.Show());
 			Transform zone = GameObject.Find("ParkingZone2").transform;
@@ -243,14 +245,8 @@ public class PlayerTests
 			Assert.Equal(2, s.Log.Split("[Vibrate]").Length - 1);
 
 			s.Run("release Acc", "send Play Restart", "wait 3.1");
-			GameObject ground = new GameObject("Ground");
-			ground.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
-			ground.AddComponent<GroundCollisionController>();
-			GameObject box = new GameObject("Box");
-			box.transform.parent = Car();
-			box.transform.localPosition = new Vector3(0, 0, 0);
-			box.AddComponent<BoxCollider>().isTrigger = true;
-			box.AddComponent<BoxCollisionController>();
+			Assert.DoesNotContain("GameGUI/Play/Fail", s.Show());
+			GameObject.Find("Ground").transform.position = Car().GetComponentInChildren<BoxCollisionController>().transform.position;
 			s.Run("wait 0.1");
 			Assert.Contains("GameGUI/Play/Fail", s.Show());
 		}
