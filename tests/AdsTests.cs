@@ -6,17 +6,10 @@ using Xunit;
 public class AdsTests
 {
 	const string Item = "http://www.vendor.example/RP3D/Update/HOT_item_00";
-	static readonly string[] Park = { "press Acc", "wait 1.8", "release Acc", "press Brake", "wait 1", "release Brake" };
-
-	static void Play(Session s)
-	{
-		s.Run("send Main ClickedStart", "send Theme ClickedNormal", "click 1", "wait 0.2", "send GameGUI ClickSkip", "wait 3.1");
-	}
-
 	static void Clear(Session s)
 	{
-		s.Run(Park);
-		s.Run(Park);
+		s.Run(Session.Park);
+		s.Run(Session.Park);
 		s.Run("wait 0.6");
 	}
 
@@ -79,7 +72,7 @@ public class AdsTests
 	{
 		using (Session s = new Session(www: Session.Www(c => c.Replace("hideAdmobStage=0", "hideAdmobStage=5").Replace("FullBannerRatio=50", "FullBannerRatio=100"))))
 		{
-			Play(s);
+			s.Play();
 			Clear(s);
 			Assert.Contains("GameGUI/Play/Success", s.Show());
 			Assert.Equal(0, Banners(s.Log));
@@ -92,7 +85,7 @@ public class AdsTests
 	{
 		using (Session s = new Session(www: Session.Www(c => c.Replace("FullBannerRatio=50", "FullBannerRatio=100"))))
 		{
-			Play(s);
+			s.Play();
 			Clear(s);
 			Assert.Equal(1, Count(s.Log, @"\[Ads\] interstitial displayed"));
 			s.Run("send Success ClickedRestart", "wait 3.1");
@@ -106,7 +99,7 @@ public class AdsTests
 		}
 		using (Session s = new Session(www: Session.Www(c => c.Replace("FullBannerRatio=50", "FullBannerRatio=0"))))
 		{
-			Play(s);
+			s.Play();
 			Clear(s);
 			Assert.Contains("GameGUI/Play/Success", s.Show());
 			Assert.DoesNotContain("interstitial", s.Log);
@@ -118,7 +111,6 @@ public class AdsTests
 	{
 		using (Session s = new Session())
 		{
-			new GameObject("Demo").AddComponent<Demo>();
 			s.Run("key Escape");
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Contains("MainGUI/ExitDialog/Question", s.Show());

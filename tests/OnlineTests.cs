@@ -170,9 +170,9 @@ public class OnlineTests
 		using (Session s = new Session())
 		{
 			PlayerPrefs.SetString("Nick", "ann");
-			s.Run("send Main ClickedStart", "send Theme ClickedNormal", "click 1", "wait 0.2", "send GameGUI ClickSkip", "wait 3.1");
+			s.Play();
 			for (int i = 0; i < 2; i++)
-				s.Run("press Acc", "wait 1.8", "release Acc", "press Brake", "wait 1", "release Brake");
+				s.Run(Session.Park);
 			int lap = PlayerPrefs.GetInt("Lap Time 1");
 			Assert.True(lap > 0);
 			Assert.Contains("\"nick\":\"ann\",\"theme\":2,\"stage\":1,\"medals\":" + PlayerPrefs.GetInt("Award 1") + ",\"lapTime\":" + lap + "}", Total("ann"));

@@ -4,8 +4,6 @@ using Xunit;
 // The rules of the game's own added classes.
 public class OwnCodeTests
 {
-	static void Frames(float seconds) { for (int i = 0; i < seconds / Host.Step - 0.5f; i++) Engine.Frame(Host.Step); }
-
 	static float ForwardSpeed(Car car) { return Vector3.Dot(car.rigidbody.velocity, car.transform.forward); }
 
 	[Fact]
@@ -13,26 +11,26 @@ public class OwnCodeTests
 	{
 		using (Session s = new Session())
 		{
-			s.Run("send Main ClickedStart", "send Theme ClickedEasy", "click 1", "wait 0.2", "send GameGUI ClickSkip", "wait 3.1");
+			s.Play("ClickedEasy");
 			Car car = RP3D.GetDorvotroCar();
 			car.SetAcc(true);
-			Frames(1);
+			s.host.Frames(1);
 			Assert.InRange(ForwardSpeed(car), 9.5f, 10.5f);
-			Frames(1);
+			s.host.Frames(1);
 			Assert.Equal(15f, ForwardSpeed(car), 2);
 			car.SetAcc(false);
-			Frames(1);
+			s.host.Frames(1);
 			Assert.InRange(ForwardSpeed(car), 9.5f, 10.5f);
 			car.bSlip = true;
-			Frames(1);
+			s.host.Frames(1);
 			Assert.InRange(ForwardSpeed(car), 7.5f, 8.5f);
 			car.SetAcc(true);
 			car.SetBrake(true);
-			Frames(0.3f);
+			s.host.Frames(0.3f);
 			Assert.Equal(0f, car.GetSpeed());
 			car.SetBrake(false);
 			car.SetGear(false);
-			Frames(1);
+			s.host.Frames(1);
 			Assert.Equal(-6f, ForwardSpeed(car), 2);
 			Assert.True(car.transform.position.z > 0);
 
@@ -40,7 +38,7 @@ public class OwnCodeTests
 			Assert.Equal(Vector3.zero, car.transform.position);
 			Assert.Equal(0f, car.GetSpeed());
 			Game.instance.Fail();
-			Frames(0.5f);
+			s.host.Frames(0.5f);
 			Assert.Equal(Vector3.zero, car.transform.position);
 		}
 	}

@@ -6,13 +6,6 @@ using Xunit;
 // The menu and play jobs, through the Player's scenes and typed commands.
 public class PlayerTests
 {
-	static readonly string[] Park = { "press Acc", "wait 1.8", "release Acc", "press Brake", "wait 1", "release Brake" };
-
-	static void Play(Session s, string mode = "ClickedNormal", int stage = 1)
-	{
-		s.Run("send Main ClickedStart", "send Theme " + mode, "click " + stage, "wait 0.2", "send GameGUI ClickSkip", "wait 3.1");
-	}
-
 	static Transform Car() { return RP3D.GetDorvotroCar().transform; }
 
 	// Backs off the obstacle and drives into it again.
@@ -129,7 +122,7 @@ public class PlayerTests
 			Assert.Contains("MainGUI/Garage/Car2/Select", show);
 			Assert.Equal(2, PlayerPrefs.GetInt("SelectedCar"));
 			s.Run("send Garage ClickedBack");
-			Play(s);
+			s.Play();
 			Assert.NotNull(GameObject.Find("DorvotroCar2"));
 		}
 	}
@@ -161,7 +154,7 @@ public class PlayerTests
 	{
 		using (Session s = new Session())
 		{
-			Play(s, "ClickedEasy");
+			s.Play("ClickedEasy");
 			Assert.InRange(Vector3.Distance(Camera.main.transform.position, Car().position), 11.9f, 12.1f);
 			s.Run("press Acc", "wait 1");
 			Assert.True(Car().position.z > 3);
@@ -197,13 +190,13 @@ public class PlayerTests
 	{
 		using (Session s = new Session())
 		{
-			Play(s);
+			s.Play();
 			Assert.Contains("GameGUI/Play/Step \"Step 0/2\"", s.Show());
-			s.Run(Park);
+			s.Run(Session.Park);
 			Assert.Contains("GameGUI/Play/Step \"Step 1/2\"", s.Show());
 			Transform zone = GameObject.Find("ParkingZone2").transform;
 			zone.eulerAngles = new Vector3(0, 180, 0);
-			s.Run(Park);
+			s.Run(Session.Park);
 			Assert.Contains("GameGUI/Play/Revert", s.Show());
 			Assert.DoesNotContain("GameGUI/Play/Success", s.Show());
 			zone.eulerAngles = Vector3.zero;
@@ -217,8 +210,8 @@ public class PlayerTests
 			Assert.Equal(time, PlayerPrefs.GetInt("Lap Time 1"));
 
 			s.Run("send Success ClickedRestart", "wait 3.1", "wait 11");
-			s.Run(Park);
-			s.Run(Park);
+			s.Run(Session.Park);
+			s.Run(Session.Park);
 			Assert.Contains("GameGUI/Play/Success/Title sprite:titleResult2", s.Show());
 			Assert.Equal(3, PlayerPrefs.GetInt("Award 1"));
 			Assert.Equal(time, PlayerPrefs.GetInt("Lap Time 1"));
@@ -230,7 +223,7 @@ public class PlayerTests
 	{
 		using (Session s = new Session())
 		{
-			Play(s);
+			s.Play();
 			s.Run("press Acc", "wait 6");
 			Assert.DoesNotContain("GameGUI/Play/Life3", s.Show());
 			Assert.Contains("GameGUI/Play/Life2", s.Show());
@@ -257,21 +250,21 @@ public class PlayerTests
 	{
 		using (Session s = new Session())
 		{
-			Play(s, "ClickedNormal", 10);
-			s.Run(Park);
-			s.Run(Park);
+			s.Play("ClickedNormal", 10);
+			s.Run(Session.Park);
+			s.Run(Session.Park);
 			s.Run("send Success ClickedRestart", "wait 0.1");
 			Assert.Equal(GameGUI.GameState.Ready, GameGUI.instance.state);
 			Assert.Equal(0f, Car().position.z);
 			s.Run("wait 3.1");
-			s.Run(Park);
-			s.Run(Park);
+			s.Run(Session.Park);
+			s.Run(Session.Park);
 			s.Run("send Success ClickedNext", "wait 1");
 			Assert.Equal("stage0", Application.loadedLevelName);
 
-			Play(s, "ClickedNormal", 1);
-			s.Run(Park);
-			s.Run(Park);
+			s.Play("ClickedNormal", 1);
+			s.Run(Session.Park);
+			s.Run(Session.Park);
 			s.Run("send Success ClickedNext", "wait 0.1");
 			Assert.Equal("NormalStage2", Application.loadedLevelName);
 			s.Run("wait 0.2", "send GameGUI ClickSkip", "wait 3.1", "send Play Menu", "wait 0.1");

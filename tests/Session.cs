@@ -40,6 +40,15 @@ public sealed class Session : IDisposable
 
 	public string Log { get { return log.ToString(); } }
 
+	/// <summary>Drives ahead into the next parking zone and stops in it.</summary>
+	public static readonly string[] Park = { "press Acc", "wait 1.8", "release Acc", "press Brake", "wait 1", "release Brake" };
+
+	/// <summary>Picks the mode and stage on the menu, skips the intro and waits out the countdown.</summary>
+	public void Play(string mode = "ClickedNormal", int stage = 1)
+	{
+		Run("send Main ClickedStart", "send Theme " + mode, "click " + stage, "wait 0.2", "send GameGUI ClickSkip", "wait 3.1");
+	}
+
 	public void Run(params string[] lines)
 	{
 		foreach (string line in lines) host.Run(line, TextWriter.Null);

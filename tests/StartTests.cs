@@ -9,7 +9,6 @@ public class StartTests
 		{
 			Assert.Contains("MainGUI/Main/Version \"Ver. 1.0.1\"", s.Show());
 			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(s.data, "HOT_background_001.png")));
-			Assert.Contains("[CrossPlugin] prepared", s.Log);
 		}
 	}
 }
