@@ -43,7 +43,7 @@ public class Config : MonoBehaviour
 
 	void Parsing(string text)
 	{
-		string section = string.Empty;
+		string section = null;
 		string comment = "#";
 		SectionPair pair;
 		string[] keyPair = null;

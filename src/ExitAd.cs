@@ -19,6 +19,7 @@ public class ExitAd : MonoBehaviour {
 		// Hidden until the download succeeds; on an error the banner stays hidden.
 		t.enabled = false;
 		print ( "url = " + url );
+		StopAllCoroutines();
 		StartCoroutine( DownloadAd( url ) );
 	}
 	//下載圖片

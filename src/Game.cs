@@ -206,7 +206,7 @@ public class Game :  MonoBehaviour
 	{		
 		GameGUI.instance.ChangeStep(step, totalStep);
 		
-		if( currStep == totalStep ) return;
+		if( currStep == totalStep && step != 0 ) return;
 				
 		currStep = step;
 	}
@@ -606,7 +606,7 @@ public class Game :  MonoBehaviour
 
 		Log("SendSyncData 2");
 				
-		for ( int mode = 0; mode < (int)GameMode.LAST - 1; mode++ )
+		for ( int mode = 0; mode < (int)GameMode.LAST; mode++ )
 		{
 			ThemeData themeData = GetThemeData((GameMode)mode);
 			

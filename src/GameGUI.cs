@@ -21,9 +21,9 @@ public class GameGUI : MonoBehaviour {
 	public GameObject loading;
 	
 	/// <summary>
-	/// Elapsed play time in whole milliseconds.
+	/// Elapsed play time in milliseconds.
 	/// </summary>
-	private int gameTime = 0;
+	private float gameTime = 0;
 	
 	private bool isCountDown=false;
 	
@@ -47,7 +47,8 @@ public class GameGUI : MonoBehaviour {
 		loading.SetActive(show);
 	}
 	public void ShowRevert(bool show){
-		pages[1].GetComponent<PlayPage>().ShowRevert();
+		if (show) pages[1].GetComponent<PlayPage>().ShowRevert();
+		else pages[1].GetComponent<PlayPage>().goRevert.SetActive(false);
 	}
 	//---------------------------------------------
 	public void SetZoomOut(float dist){
@@ -89,7 +90,7 @@ public class GameGUI : MonoBehaviour {
 	}
 	public int GetGameTime(){
 		// Milliseconds divided by 10 give centiseconds, e.g. 12345 ms returns 1234.
-		return gameTime / 10;
+		return (int)gameTime / 10;
 	}
 	//--------------------------------------------------
 	public void ClickSkip(){
@@ -187,8 +188,7 @@ public class GameGUI : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(bTimeStop ==false){
-			// Each frame adds whole milliseconds only, e.g. a 16.7 ms frame adds 16.
-			gameTime += (int)(Time.deltaTime * 1000);
+			gameTime += Time.deltaTime * 1000;
 			
 		}
 		

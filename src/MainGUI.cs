@@ -102,6 +102,7 @@ public class MainGUI : MonoBehaviour
         {
             Debug.LogWarning("MainGUI : Instance is already exist.");
             Destroy(this);
+            return;
         }
         _instance = this;
     }

@@ -45,7 +45,7 @@ public class RankManager {
 
 	public IEnumerator CreateAccount (string nick, string pw, delegateResultCreateID function) {
 		Debug.Log ("CreateAccount : " + nick);
-		string url = functionURL + "CreateAccount.aspx?nick=" + nick + "&pw=" + pw;
+		string url = functionURL + "CreateAccount.aspx?nick=" + WWW.EscapeURL (nick) + "&pw=" + WWW.EscapeURL (pw);
 		WWW www = new WWW (url);
 		
 		yield return www;
@@ -61,7 +61,7 @@ public class RankManager {
 
 	public IEnumerator CreatePassword (string nick, string pw, delegateResultCreateID function) {
 		Debug.Log ("CreatePassword : " + nick);
-		string url = functionURL + "CreatePassward.aspx?nick=" + nick + "&pw=" + pw;
+		string url = functionURL + "CreatePassward.aspx?nick=" + WWW.EscapeURL (nick) + "&pw=" + WWW.EscapeURL (pw);
 		WWW www = new WWW (url);
 		
 		yield return www;
@@ -95,7 +95,7 @@ public class RankManager {
 
 	public IEnumerator Login (string nick, string pw, delegateResultCreateID function) {
 		Debug.Log ("Login : " + nick);
-		string url = functionURL + "Login.aspx?nick=" + nick + "&pw=" + pw;
+		string url = functionURL + "Login.aspx?nick=" + WWW.EscapeURL (nick) + "&pw=" + WWW.EscapeURL (pw);
 		WWW www = new WWW (url);
 		
 		yield return www;
@@ -111,7 +111,7 @@ public class RankManager {
 
 	public IEnumerator GetTotalDataWithNick (string nick, delegateResultCreateID function) {
 		Debug.Log ("GetTotalDataWithNick : " + nick);
-		string url = functionURL + "GetTotalDataWithNick.aspx?nick=" + nick;
+		string url = functionURL + "GetTotalDataWithNick.aspx?nick=" + WWW.EscapeURL (nick);
 		WWW www = new WWW (url);
 		
 		yield return www;
@@ -127,7 +127,7 @@ public class RankManager {
 
 	public IEnumerator LapTimeWithNick (string nick, int theme, int stage, int medals, int lapTime, delegateResultCreateID function) {
 		Debug.Log ("LapTimeWithNick : " + nick);
-		string url = functionURL + "LapTimeWithNick.aspx?nick=" + nick + "&theme=" + theme + "&stage=" + stage + "&medals=" + medals + "&lapTime=" + lapTime;
+		string url = functionURL + "LapTimeWithNick.aspx?nick=" + WWW.EscapeURL (nick) + "&theme=" + theme + "&stage=" + stage + "&medals=" + medals + "&lapTime=" + lapTime;
 		WWW www = new WWW (url);
 		
 		yield return www;
@@ -143,7 +143,7 @@ public class RankManager {
 
 	public IEnumerator CreateID (string id, string nick, delegateResultCreateID function) {
 		Debug.Log ("CreateID : " + id);
-		string url = functionURL + "CreateID.aspx?id=" + id + "&nick=" + nick;
+		string url = functionURL + "CreateID.aspx?id=" + id + "&nick=" + WWW.EscapeURL (nick);
 		WWW www = new WWW (url);
 		
 		yield return www;
@@ -158,7 +158,7 @@ public class RankManager {
 	}
 
 	public IEnumerator LapTime (int theme, int stage, int medals, int lapTime, delegateResultLapTime funcResultLapTime) {
-		string url = functionURL + "LapTimeWithNick.aspx?nick=" + PlayerPrefs.GetString ("Nick") + "&theme=" + theme + "&stage=" + stage + "&medals=" + medals + "&lapTime=" + lapTime;
+		string url = functionURL + "LapTimeWithNick.aspx?nick=" + WWW.EscapeURL (PlayerPrefs.GetString ("Nick")) + "&theme=" + theme + "&stage=" + stage + "&medals=" + medals + "&lapTime=" + lapTime;
 		Debug.Log ("LapTime:url = " + url);
 		WWW www = new WWW (url);
 		
@@ -179,7 +179,7 @@ public class RankManager {
 	public IEnumerator GetRankWithNick (string nick, delegateRankData funcRankData) {
 		Debug.Log ("GetRankWithNick : " + nick);
 		
-		string url = functionURL + "GetRankWithNick.aspx?nick=" + nick;
+		string url = functionURL + "GetRankWithNick.aspx?nick=" + WWW.EscapeURL (nick);
 
 		Debug.Log ("url = " + url);
 		WWW www = new WWW (url);
@@ -261,6 +261,8 @@ public class RankManager {
 		WWW www = new WWW (url);
 		
 		yield return www;
+
+		rankDatas.Clear ();
 		
 		if (www.error == null) {
 			if (www.text.ToString().CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {

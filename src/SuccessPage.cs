@@ -26,6 +26,7 @@ public class SuccessPage : MonoBehaviour
         spTitle.spriteName = "titleResult" + award;
         txTrophy.mainTexture = (Texture2D)Resources.Load("Main/original-next-shield-trophy" + award, typeof(Texture2D));
         lbTime.text = MainGUI.TimeToString(GameGUI.instance.GetGameTime());
+        spBestLapTime.gameObject.SetActive(isBest);
     }
 
     public void ClickedRestart()

@@ -64,6 +64,9 @@ public class OnlineTests
 			Type(s, "CreateID", "ann", "pw3", "pw3");
 			Assert.Contains("MainGUI/CreateID/Fail", s.Show());
 			Assert.Equal(Md5("pw1"), PlayerPrefs.GetString("PW"));
+			Type(s, "CreateID", "Tom&Jerry", "pw", "pw");
+			Assert.Equal("0", Run(RankManager.Instance.Login("Tom&Jerry", Md5("pw"), t => answer = t)));
+			Assert.Equal("1", Run(RankManager.Instance.Login("Tom", Md5("pw"), t => answer = t)));
 		}
 	}
 

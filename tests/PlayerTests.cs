@@ -146,6 +146,9 @@ public class PlayerTests
 			Assert.Contains("GameGUI/Play/Life3", s.Show());
 			Assert.Equal(GameGUI.GameState.Play, GameGUI.instance.state);
 			Assert.True(GameGUI.instance.GetGameTime() > 0);
+			int time = GameGUI.instance.GetGameTime();
+			for (int i = 0; i < 60; i++) Engine.Frame(1 / 60f);
+			Assert.InRange(GameGUI.instance.GetGameTime() - time, 99, 101);
 		}
 	}
 
@@ -255,6 +258,7 @@ public class PlayerTests
 			s.Run(Session.Park);
 			s.Run("send Success ClickedRestart", "wait 0.1");
 			Assert.Equal(GameGUI.GameState.Ready, GameGUI.instance.state);
+			Assert.Equal(0, Game.instance.GetCurrStep());
 			Assert.Equal(0f, Car().position.z);
 			s.Run("wait 3.1");
 			s.Run(Session.Park);

@@ -116,9 +116,7 @@ namespace NG
                     {
                         print("www.isDone : " + www.isDone);
                     }
-                    // Thread.Sleep pauses the thread running this coroutine for 500 ms on each
-                    // pass.
-                    System.Threading.Thread.Sleep(500);
+                    yield return null;
                 } while (!www.isDone);
             }
             else

@@ -197,6 +197,12 @@ namespace UnityEngine
 			if (!c.done) Engine.coroutines.Add(c);
 			return c;
 		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine c in Engine.coroutines)
+				if (c.owner == this) c.done = true;
+		}
 	}
 
 	public class Transform : Component

@@ -177,6 +177,11 @@ namespace UnityEngine
 			}
 		}
 
+		public static string EscapeURL(string s)
+		{
+			return System.Net.WebUtility.UrlEncode(s);
+		}
+
 		static string Redirect(string url)
 		{
 			string host = Environment.GetEnvironmentVariable("WWW_HOST");
