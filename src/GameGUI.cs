@@ -40,15 +40,15 @@ public class GameGUI : MonoBehaviour {
 	}
 	//---------------------------------------------
 	public void ChangeStep(int currentStep, int totalStep){
-		// pages[1] is the Play page and must carry a PlayPage component.
-		pages[1].GetComponent<PlayPage>().ChangeStep(currentStep, totalStep);
+		// The Play page must carry a PlayPage component.
+		pages[(int)GameState.Play].GetComponent<PlayPage>().ChangeStep(currentStep, totalStep);
 	}
 	public void ShowLoading(bool show){
 		loading.SetActive(show);
 	}
 	public void ShowRevert(bool show){
-		if (show) pages[1].GetComponent<PlayPage>().ShowRevert();
-		else pages[1].GetComponent<PlayPage>().goRevert.SetActive(false);
+		if (show) pages[(int)GameState.Play].GetComponent<PlayPage>().ShowRevert();
+		else pages[(int)GameState.Play].GetComponent<PlayPage>().goRevert.SetActive(false);
 	}
 	//---------------------------------------------
 	public void SetZoomOut(float dist){
@@ -118,37 +118,37 @@ public class GameGUI : MonoBehaviour {
 		this.state = state;
 	}
 	public void ChangeLife(int life){
-		pages[1].GetComponent<PlayPage>().ChangeLife(life);
+		pages[(int)GameState.Play].GetComponent<PlayPage>().ChangeLife(life);
 	}
 	public void Stop(){
 		bTimeStop = true;
 	}
 	public void Success(int award, bool bNewRecord){
 		Stop();
-		pages[1].GetComponent<PlayPage>().Success(award, bNewRecord);
+		pages[(int)GameState.Play].GetComponent<PlayPage>().Success(award, bNewRecord);
 	}
 	public void Fail(){
 		Stop();
-		pages[1].GetComponent<PlayPage>().Fail();
+		pages[(int)GameState.Play].GetComponent<PlayPage>().Fail();
 	}
 	public void Retry(){
 		Game.instance.Retry();
-		pages[1].GetComponent<PlayPage>().Init();
+		pages[(int)GameState.Play].GetComponent<PlayPage>().Init();
 		ChangeState(GameState.Ready);
 		
 		StartCountDown();
 	}
 	//---------------------------------
 	void CheckTrophy(){
-		int trophy = 1;
+		int trophy = (int)Game.Award.BRONZE;
 		// goldTime and silverTime are in seconds; times 100 matches the centisecond value, e.g. 30
 		// s is 3000.
 		if(GetGameTime() < Game.instance.goldTime * 100f){
-			trophy = 3;
+			trophy = (int)Game.Award.GOLD;
 		}else if(GetGameTime() < Game.instance.silverTime * 100f){
-			trophy = 2;
+			trophy = (int)Game.Award.SILVER;
 		}
-		pages[1].GetComponent<PlayPage>().ChangeTrophy(trophy);
+		pages[(int)GameState.Play].GetComponent<PlayPage>().ChangeTrophy(trophy);
 	}
 	//-------------------------------
 	void ChangeCamera(){

@@ -52,7 +52,7 @@ public class RankPage : MonoBehaviour {
             rankBars[i].SetData(rankDatas[i].rank.ToString(), rankDatas[i].id, rankDatas[i].medals.ToString(), laptime);
         }
 
-        RankData rd = rankDatas[9];
+        RankData rd = rankDatas[rows];
         myRankBar.SetData(rd.rank.ToString(), rd.id, rd.medals.ToString(), MainGUI.TimeToString(rd.totalLapTime, true));
     }
     void CreateRankBar()
