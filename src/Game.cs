@@ -222,7 +222,7 @@ public class Game :  MonoBehaviour
 	
 		for (int i=0; i<(int)GameMode.LAST; i++)
 		{
-			count += GetTrophyCount((GameMode)(0+i));
+			count += GetTrophyCount((GameMode)i);
 		}
 		
 		return count;
@@ -551,18 +551,17 @@ public class Game :  MonoBehaviour
 		}
 		
 		int oldTime = PlayerPrefs.GetInt( string.Format(dataName + "Lap Time " + currStage));
-		int curTime = t;
 		bool bSend = false;
 		
 		print("ClearLevel : Lap time = " + oldTime + ", gameTime = " + t);
 		
-		if( oldTime == 0 || curTime < oldTime || IsGameMode(GameMode.CHALLENGE) )
+		if( oldTime == 0 || t < oldTime || IsGameMode(GameMode.CHALLENGE) )
 		{
 			bSend = true;
 			
-			PlayerPrefs.SetInt( string.Format(dataName + "Lap Time " + currStage), curTime);
+			PlayerPrefs.SetInt( string.Format(dataName + "Lap Time " + currStage), t);
 			
-			ScoreData scoreData = new ScoreData(themeData.themeNumber, currStage, (int)award, curTime);
+			ScoreData scoreData = new ScoreData(themeData.themeNumber, currStage, (int)award, t);
 			SendLapTime(scoreData);	
 		}
 			
@@ -585,17 +584,13 @@ public class Game :  MonoBehaviour
 	public int GetAward(GameMode mode, int stage)
 	{
 		ThemeData data = GetThemeData(mode);
-		int award = PlayerPrefs.GetInt( string.Format(data.name + "Award " + stage));
-	
-		return award;		
+		return PlayerPrefs.GetInt( string.Format(data.name + "Award " + stage));
 	}
 	
 	public int GetLapTime(GameMode mode, int stage)
 	{		
 		ThemeData data = GetThemeData(mode);
-		int time = PlayerPrefs.GetInt( string.Format(data.name + "Lap Time " + stage));
-	
-		return time;		
+		return PlayerPrefs.GetInt( string.Format(data.name + "Lap Time " + stage));
 	}
 	
 	public void SendSyncData()

@@ -188,7 +188,7 @@ public class RankManager {
 		
 		if (www.error == null) {
 			Debug.Log ("GetMyRank = " + www.text);
-			if (www.text.ToString().CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
+			if (www.text.CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
 				Debug.LogError ("GetMyRank");
 				funcRankData (null);
 			} else {
@@ -227,7 +227,7 @@ public class RankManager {
 
 		if (www.error == null) {
 			Debug.Log ("GetMyRank = " + www.text);
-			if (www.text.ToString().CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
+			if (www.text.CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
 				Debug.LogError ("GetMyRank");
 				funcRankData (null);
 			} else {
@@ -265,7 +265,7 @@ public class RankManager {
 		rankDatas.Clear ();
 		
 		if (www.error == null) {
-			if (www.text.ToString().CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
+			if (www.text.CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
 				Debug.LogError ("GetTopRank : error");
 			} else {
 				rankDatas.Clear ();
@@ -296,7 +296,7 @@ public class RankManager {
 		stageRankDatas.Clear ();
 
 		if (www.error == null) {
-			if (www.text.ToString().CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
+			if (www.text.CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
 				Debug.LogError ("GetStageRank : Error");
 			} else {
 				NGJson js = new NGJson (www.text);

@@ -40,9 +40,7 @@ namespace NG
         }
         public static bool Exist(string path)
         {
-            bool ret = File.Exists(path);
-
-            return ret;
+            return File.Exists(path);
         }
         private void  SaveFile(string path, byte[] byteData)
         {

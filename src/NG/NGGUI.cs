@@ -38,8 +38,7 @@ namespace NG
 		 * *****************************************************/
 		public static NGRect Layout (LAYOUT layoutType, NGRect rect, NGSize size)
 		{
-			NGRect rectLayout = new NGRect ();
-			rectLayout = rect;
+			NGRect rectLayout = rect;
 
 			// 윈도우 크기가 달라지더라도 위치가 잘 못 잡히기 때문에 윈도우 크기를 얻어서 위치를 조정함
 			if (layoutType == LAYOUT.LayoutLT)
@@ -49,46 +48,46 @@ namespace NG
 			else if (layoutType == LAYOUT.LayoutRT)
 				// 오른쪽 상단 지점
 			{
-                rectLayout.x = (float)(size.width - rect.width - rect.x);
+                rectLayout.x = size.width - rect.width - rect.x;
 			}
 			else if (layoutType == LAYOUT.LayoutLB)
 				// 왼쪽 하단 지점
 			{
-                rectLayout.y = (float)(size.height - rect.height - rect.y);
+                rectLayout.y = size.height - rect.height - rect.y;
 			}
 			else if (layoutType == LAYOUT.LayoutRB)
 				// 오른쪽 하단 지점
 			{
-                rectLayout.x = (float)(size.width - rect.width - rect.x);
-                rectLayout.y = (float)(size.height - rect.height - rect.y);
+                rectLayout.x = size.width - rect.width - rect.x;
+                rectLayout.y = size.height - rect.height - rect.y;
 			}
 			else if (layoutType == LAYOUT.LayoutCT)
 				// 센터 상단 지점
 			{
-                rectLayout.x = (float)((size.width - rect.width) * 0.5f) + rect.x;
+                rectLayout.x = (size.width - rect.width) * 0.5f + rect.x;
 			}
 			else if (layoutType == LAYOUT.LayoutCC)
 				// 센터 중앙 지점
 			{
-                rectLayout.x = (float)((size.width - rect.width) * 0.5f) + rect.x;
-                rectLayout.y = (float)((size.height - rect.height) * 0.5f) + rect.y;
+                rectLayout.x = (size.width - rect.width) * 0.5f + rect.x;
+                rectLayout.y = (size.height - rect.height) * 0.5f + rect.y;
 			}
 			else if (layoutType == LAYOUT.LayoutCB)
 				// 센터 하단 지점
 			{
-                rectLayout.x = (float)((size.width - rect.width) * 0.5f) + rect.x;
-                rectLayout.y = (float)(size.height - rect.height - rect.y);
+                rectLayout.x = (size.width - rect.width) * 0.5f + rect.x;
+                rectLayout.y = size.height - rect.height - rect.y;
 			}
 			else if (layoutType == LAYOUT.LayoutLC)
 				// 왼쪽 센터 지점
 			{
-                rectLayout.y = (float)((size.height - rect.height) * 0.5f) + rect.y;
+                rectLayout.y = (size.height - rect.height) * 0.5f + rect.y;
 			}
 			else if (layoutType == LAYOUT.LayoutRC)
 				// 오른쪽 센터 지점
 			{
-                rectLayout.x = (float)(size.width - rect.width - rect.x);
-                rectLayout.y = (float)((size.height - rect.height) * 0.5f) + rect.y;
+                rectLayout.x = size.width - rect.width - rect.x;
+                rectLayout.y = (size.height - rect.height) * 0.5f + rect.y;
 			}
 
 			return rectLayout;
