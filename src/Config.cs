@@ -21,7 +21,7 @@ public class Config : MonoBehaviour
 
 	private string url;
 	public string iniPath;
-	public IEnumerator DownloadScenes(string path)
+	public IEnumerator DownloadConfig(string path)
 	{
 		url = "https://www.config-host.example/RP3D/Master/Android/Config.txt";
 		WWW download = new WWW(url);
@@ -35,7 +35,7 @@ public class Config : MonoBehaviour
 		{
 			Print("download.error : " + download.error);
 		}
-		Print("DownloadScenes");
+		Print("DownloadConfig");
 		// Sent whether or not the download succeeded, so listeners run even with no settings
 		// loaded.
 		SendMessage("LoadedConfig");
@@ -99,7 +99,7 @@ public class Config : MonoBehaviour
 	void Start ()
 	{
 		_instance = this;
-		StartCoroutine(DownloadScenes(url));
+		StartCoroutine(DownloadConfig(url));
 	}
 
 	void Print(string s)
