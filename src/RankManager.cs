@@ -268,8 +268,6 @@ public class RankManager {
 			if (www.text.CompareTo ("{ \"rank\": 0, \"nick\": \"error\" }") == 0) {
 				Debug.LogError ("GetTopRank : error");
 			} else {
-				rankDatas.Clear ();
-
 				NGJson js = new NGJson (www.text);
 				for (int i=0;i<js.GetCount();i++) {
 					RankData data = new RankData (int.Parse (js.GetData (i, "rank")), 
